@@ -174,7 +174,7 @@ namespace TormeBex
                     // Fixed uses the configured direction as it is; every other mode aims from
                     // gameObjectFrom toward gameObjectTo and adds the configured direction as an
                     // offset.
-                    if (this.directionMode == AttackPatternDirectionMode.Fixed)
+                    if (this.directionMode == AttackPatternDirectionMode.Normal)
                     {
                         direction = this.direction;
                     }

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.GamerServices;
-using TormeBex.NetMatlib;
 
 namespace TormeBex
 {

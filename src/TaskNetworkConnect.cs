@@ -311,7 +311,7 @@ namespace TormeBex
 			UserInterfaceManager.Draw(gameTime, graphics, content, soundBank, gameCore, userinterfaceList);
 
 			// フェード処理
-			if (gameCore.taskManager.GetStatus() != TaskManager.TaskStatus.RUN)
+			if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
 			{
 				// Fade parameter is taken as 0..1 and scaled to a byte alpha; for example 0.5
 				// gives 127 after truncation.

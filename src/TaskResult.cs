@@ -209,7 +209,7 @@ namespace TormeBex
 
 
             // フェードの描画を行う
-            if (gameCore.taskManager.GetStatus() != TaskStatus.None)
+            if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
             {
                 byte param = (byte)(gameCore.taskManager.GetFadeParam() * 255.0f);
                 gameCore.drawManager.DrawFade(graphics, content,

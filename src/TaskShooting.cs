@@ -284,7 +284,7 @@ namespace TormeBex
             gameCore.gameObjectSet.stageManager.Draw(graphics, content, gameCore);
 
             // フェードの描画を行う
-            if (gameCore.taskManager.GetStatus() != TaskStatus.None)
+            if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
             {
                 // The fade value is scaled to 0 to 255 as the alpha of a black overlay; for
                 // example, 0.5 becomes 127.

@@ -128,7 +128,7 @@ namespace TormeBex
             // トライアルモードでゲームを購入する処理です。
             if ( Guide.IsTrialMode == true )
             {
-                if ( inputManager.GetStateDown() == Input.InputState.BUTTON_X_BIT )
+                if ( inputManager.GetStateDown() == (int)InputButton.X )
                 {
                     // The store is only opened for a signed-in player, but the X press is used up
                     // either way.
@@ -262,7 +262,7 @@ namespace TormeBex
             }
 
             // タスクが実行中でないときは、フェードを描画します。
-            if ( gameCore.taskManager.GetStatus() != TaskManager.TaskStatus.Run )
+            if ( gameCore.taskManager.GetStatus() != TaskManagerStatus.None )
             {
                 // The fade value 0.0 to 1.0 becomes the alpha, so 0.5 gives 127.
                 Byte fade = ( Byte )( gameCore.taskManager.GetFadeParam() * 255.0f );

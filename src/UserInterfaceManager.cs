@@ -29,28 +29,28 @@ namespace TormeBex
             int buttonIndex = -1;
 
             // サンプリング
-            if ((int)(inputManager.GetStateDown() & GamePadButtonFlags.A) != 0)
+            if ((inputManager.GetStateDown() & (int)InputButton.Up) != 0)
                 buttonIndex = 0;
             else
-            if ((int)(inputManager.GetStateDown() & GamePadButtonFlags.B) != 0)
+            if ((inputManager.GetStateDown() & (int)InputButton.Down) != 0)
                 buttonIndex = 1;
             else
-            if ((int)(inputManager.GetStateDown() & GamePadButtonFlags.X) != 0)
+            if ((inputManager.GetStateDown() & (int)InputButton.Left) != 0)
                 buttonIndex = 2;
             else
-            if ((int)(inputManager.GetStateDown() & GamePadButtonFlags.Y) != 0)
+            if ((inputManager.GetStateDown() & (int)InputButton.Right) != 0)
                 buttonIndex = 3;
             else
-            if ((int)(inputManager.GetStateDown() & GamePadButtonFlags.LScroll_Up) != 0)
+            if ((inputManager.GetStateDown() & (int)InputButton.A) != 0)
                 buttonIndex = 4;
             else
-            if ((int)(inputManager.GetStateDown() & GamePadButtonFlags.LScroll_Down) != 0)
+            if ((inputManager.GetStateDown() & (int)InputButton.B) != 0)
                 buttonIndex = 5;
             else
-            if ((int)(inputManager.GetStateDown() & GamePadButtonFlags.LScroll_Left) != 0)
+            if ((inputManager.GetStateDown() & (int)InputButton.X) != 0)
                 buttonIndex = 6;
             else
-            if ((int)(inputManager.GetStateDown() & GamePadButtonFlags.LScroll_Right) != 0)
+            if ((inputManager.GetStateDown() & (int)InputButton.Y) != 0)
                 buttonIndex = 7;
 
             // 入力の送信
