@@ -53,8 +53,8 @@ namespace TormeBex
             int frame = frameCnt - wait;
 
             // 最小スケールと最大スケールを決めます。
-            float scaleMin = speed * this.scaleMin;
-            float scaleMax = speed * this.scaleMax;
+            float scaleMin = initialSpeed * this.scaleMin;
+            float scaleMax = initialSpeed * this.scaleMax;
 
             // スピードを決めます。
             speed = initialSpeed + factor * frame;
