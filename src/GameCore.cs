@@ -44,6 +44,7 @@ namespace TormeBex
         public TaskResult taskResult;
         public TaskScenarioNovel taskIntroduction;
         public TaskScenarioNovel taskCredit;
+        public TaskNetworkConnect taskNetworkConnect;
         public TaskManager taskManager;
 
         //  描画の管理
@@ -230,6 +231,7 @@ namespace TormeBex
             taskResult = new TaskResult();
             taskIntroduction = new TaskScenarioNovel();
             taskCredit = new TaskScenarioNovel();
+            taskNetworkConnect = new TaskNetworkConnect();
 
             //  タスクマネージャの作成
             taskManager = new TaskManager(graphics, content, soundBank, this, taskStartup, 60);

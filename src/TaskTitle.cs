@@ -25,7 +25,8 @@ namespace TormeBex
         string stringMenuList1 = "GAME START";
         string stringMenuList2 = "INTRODUCTION";
         string stringMenuList3 = "CREDIT";
-        string stringMenuList4 = "EXIT";
+        string stringMenuList4 = "NETWORK";
+        string stringMenuList5 = "EXIT";
 
         Color colorFontUpper = new Color( 0, 0, 255, 255 );
         Color colorFontLower = new Color( 255, 255, 255, 255 );
@@ -72,12 +73,13 @@ namespace TormeBex
             uiList.SetRect( 815 + 0, 448 + 0, 1105, 632 + 0 );
             uiList.SetTextMode( UserInterfaceList.TextMode.Normal );
             uiList.Clear();
-            // The order of these Put calls sets the command numbers 0 to 3 that Update checks, so
+            // The order of these Put calls sets the command numbers 0 to 4 that Update checks, so
             // reordering them changes where each row leads.
             uiList.Put( stringMenuList1 );
             uiList.Put( stringMenuList2 );
             uiList.Put( stringMenuList3 );
             uiList.Put( stringMenuList4 );
+            uiList.Put( stringMenuList5 );
             userinterfaceList.Add( uiList );
 
             UserInterfaceManager.Active( userinterfaceList, uiList );
@@ -172,6 +174,14 @@ namespace TormeBex
                     return TaskReturnVal.ExitTask;
                 }
                 else if ( uiCommand == 3 )
+                {
+                    uiCommand = -1;
+
+                    isExit = true;
+                    gameCore.taskManager.SetNextTask( gameCore.taskNetworkConnect );
+                    return TaskReturnVal.ExitTask;
+                }
+                else if ( uiCommand == 4 )
                 {
                     uiCommand = -1;
 

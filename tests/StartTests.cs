@@ -37,6 +37,7 @@ namespace TormeBex.Tests
                 h.Press(PlayerIndex.One, Buttons.DPadUp);
                 h.Press(PlayerIndex.One, Buttons.DPadDown);
                 h.Press(PlayerIndex.One, Buttons.DPadDown);
+                h.Press(PlayerIndex.One, Buttons.DPadDown);
                 Assert.False(h.Game.HasExited);
 
                 h.Press(PlayerIndex.One, Buttons.A);
