@@ -155,5 +155,11 @@ namespace Microsoft.Xna.Framework.Net
             IsDisposed = true;
             hosted.Remove(this);
         }
+
+        /// <summary>Stand-in only: ends every session hosted so far, so that a test starts with none.</summary>
+        public static void DisposeAll()
+        {
+            foreach (NetworkSession session in hosted.ToArray()) session.Dispose();
+        }
     }
 }
