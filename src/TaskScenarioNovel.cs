@@ -53,6 +53,9 @@ namespace TormeBex
 		/// </summary>
 		public void End(GraphicsDeviceManager graphics, ContentManager content, SoundBank soundBank, GameCore gameCore)
 		{
+            // サウンド再生終了
+            this.audioManager.Stop(soundBank);
+
             // A forced collection on leaving, so scenario garbage is freed between screens.
             GC.Collect();
 		}
