@@ -114,8 +114,8 @@ namespace TormeBex
             moveSpeed = speedLevel == 0 ? 8.0f : 4.0f;
 
             // ゲームパッドの入力を取得します。
-            movePositionX += XNAInput.GamePad.GetState(PlayerIndex.One).ThumbSticks.Left.X * moveSpeed;
-            movePositionZ -= XNAInput.GamePad.GetState(PlayerIndex.One).ThumbSticks.Left.Y * moveSpeed;
+            movePositionX += XNAInput.GamePad.GetState(gameCore.currentPlayerIndex).ThumbSticks.Left.X * moveSpeed;
+            movePositionZ -= XNAInput.GamePad.GetState(gameCore.currentPlayerIndex).ThumbSticks.Left.Y * moveSpeed;
 
             // The keyboard is read only when the stick gives exactly zero on both axes, so the two
             // inputs never add together.
