@@ -45,6 +45,25 @@ namespace TormeBex.Tests
         public List<DrawCall> Drawn { get { return Game.GraphicsDevice.DrawCalls; } }
         public string Console_ { get { return console.ToString(); } }
 
+        /// <summary>The strings drawn this frame with the ASCII font, read back from the cells' texture coordinates.</summary>
+        public List<string> Texts()
+        {
+            List<string> texts = new List<string>();
+            foreach (DrawCall call in Drawn)
+            {
+                object texture;
+                if (call.Effect != Core.effectSprite2D || !call.Parameters.TryGetValue("tex0_Tex", out texture) || texture != Core.textureFont) continue;
+                char[] text = new char[call.PrimitiveCount / 2];
+                for (int i = 0; i < text.Length; i++)
+                {
+                    Vector2 uv = ((VertexPositionColorTexture)call.Vertices[i * 6]).TextureCoordinate;
+                    text[i] = (char)(Math.Round(uv.X * 16) + Math.Round(uv.Y * 16) * 16);
+                }
+                texts.Add(new string(text));
+            }
+            return texts;
+        }
+
         public void Frames(int count)
         {
             for (int i = 0; i < count && !Game.HasExited; i++) Game.RunOneFrame();

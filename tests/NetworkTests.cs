@@ -41,36 +41,17 @@ namespace TormeBex.Tests
             Press(h, Buttons.A);
         }
 
-        /// <summary>The strings drawn with the plain font this frame, read back from the glyph cells.</summary>
-        static List<string> Texts(Harness h)
-        {
-            List<string> texts = new List<string>();
-            foreach (DrawCall call in h.Drawn)
-            {
-                object texture;
-                if (!call.Parameters.TryGetValue("tex0_Tex", out texture) || texture != h.Core.textureFont) continue;
-                char[] text = new char[call.PrimitiveCount / 2];
-                for (int i = 0; i < text.Length; i++)
-                {
-                    Vector2 uv = ((VertexPositionColorTexture)call.Vertices[i * 6]).TextureCoordinate;
-                    text[i] = (char)(Math.Round(uv.X * 16) + 16 * Math.Round(uv.Y * 16));
-                }
-                texts.Add(new string(text));
-            }
-            return texts;
-        }
-
         [Fact]
         public void TitleNetworkRowScrollsIntoViewAndStartsTheSignInPrompt()
         {
             using (Harness h = Title())
             {
-                Assert.Equal(new[] { "GAME START", "INTRODUCTION", "CREDIT", "NETWORK" }, Texts(h));
+                Assert.Equal(new[] { "GAME START", "INTRODUCTION", "CREDIT", "NETWORK" }, h.Texts());
 
                 ToNetwork(h);
 
                 Assert.IsType<TaskNetworkConnect>(h.CurrentTask);
-                Assert.Equal(new[] { "Please connect to Xbox LIVE.", "Display a guide with an A button, and signin." }, Texts(h));
+                Assert.Equal(new[] { "Please connect to Xbox LIVE.", "Display a guide with an A button, and signin." }, h.Texts());
             }
         }
 
@@ -84,7 +65,7 @@ namespace TormeBex.Tests
 
                 Assert.Contains("guide sign-in Player1", h.Console_);
                 Assert.Contains("cue play se_system_ok", h.Console_);
-                Assert.Equal(new[] { "SYSTEM LINK", "PLAYER MATCH", "EXIT" }, Texts(h));
+                Assert.Equal(new[] { "SYSTEM LINK", "PLAYER MATCH", "EXIT" }, h.Texts());
             }
         }
 
@@ -95,7 +76,7 @@ namespace TormeBex.Tests
             {
                 ToConnectRow(h, 0, 0);
 
-                Assert.Equal(new[] { "CREATING SESSION" }, Texts(h));
+                Assert.Equal(new[] { "CREATING SESSION" }, h.Texts());
                 h.Settle();
                 Assert.IsType<TaskShooting>(h.CurrentTask);
             }
@@ -115,11 +96,11 @@ namespace TormeBex.Tests
             {
                 h.ToTitle();
                 ToConnectRow(h, 1, 1);
-                Assert.Equal(new[] { "Player1" }, Texts(h));
+                Assert.Equal(new[] { "Player1" }, h.Texts());
 
                 Press(h, Buttons.A);
 
-                Assert.Equal(new[] { "CONNECTING SESSION" }, Texts(h));
+                Assert.Equal(new[] { "CONNECTING SESSION" }, h.Texts());
                 h.Settle();
                 Assert.IsType<TaskShooting>(h.CurrentTask);
             }
@@ -131,13 +112,13 @@ namespace TormeBex.Tests
             using (Harness h = Title())
             {
                 ToConnectRow(h, 0, 1);
-                Assert.Equal(new[] { "FAILED FIND SESSION" }, Texts(h));
+                Assert.Equal(new[] { "FAILED FIND SESSION" }, h.Texts());
 
                 Press(h, Buttons.A);
-                Assert.Equal(new[] { "CREATE SESSION", "FIND SESSION" }, Texts(h));
+                Assert.Equal(new[] { "CREATE SESSION", "FIND SESSION" }, h.Texts());
 
                 Press(h, Buttons.B);
-                Assert.Equal(new[] { "SYSTEM LINK", "PLAYER MATCH", "EXIT" }, Texts(h));
+                Assert.Equal(new[] { "SYSTEM LINK", "PLAYER MATCH", "EXIT" }, h.Texts());
                 Assert.Contains("cue play se_system_cancel", h.Console_);
             }
         }
@@ -153,14 +134,14 @@ namespace TormeBex.Tests
             {
                 h.ToTitle();
                 ToConnectRow(h, 0, 1);
-                Assert.Equal(new[] { "Player1" }, Texts(h));
+                Assert.Equal(new[] { "Player1" }, h.Texts());
 
                 NetworkSession.DisposeAll();
                 Press(h, Buttons.A);
-                Assert.Equal(new[] { "FAILED CONNECT SESSION" }, Texts(h));
+                Assert.Equal(new[] { "FAILED CONNECT SESSION" }, h.Texts());
 
                 Press(h, Buttons.A);
-                Assert.Equal(new[] { "CREATE SESSION", "FIND SESSION" }, Texts(h));
+                Assert.Equal(new[] { "CREATE SESSION", "FIND SESSION" }, h.Texts());
             }
         }
 
@@ -179,7 +160,7 @@ namespace TormeBex.Tests
                 h.Settle();
 
                 Assert.IsType<TaskTitle>(h.CurrentTask);
-                Assert.Contains("GAME START", Texts(h));
+                Assert.Contains("GAME START", h.Texts());
             }
         }
 
@@ -188,13 +169,13 @@ namespace TormeBex.Tests
         {
             using (Harness h = Title())
             {
-                Assert.DoesNotContain("X Button : Show Marketplace", Texts(h));
+                Assert.DoesNotContain("X Button : Show Marketplace", h.Texts());
                 ToNetwork(h);
                 Press(h, Buttons.A);
                 Press(h, Buttons.B);
                 h.Settle();
 
-                Assert.Contains("X Button : Show Marketplace", Texts(h));
+                Assert.Contains("X Button : Show Marketplace", h.Texts());
                 Press(h, Buttons.X);
                 Assert.Contains("guide marketplace One: not purchased", h.Console_);
                 Assert.True(Guide.IsTrialMode);

@@ -49,25 +49,6 @@ namespace TormeBex.Tests
             return lines.Where(l => l.Value == line).Select(l => l.Key).ToList();
         }
 
-        /// <summary>The strings drawn this frame with the ASCII font, read back from the cells' texture coordinates.</summary>
-        static List<string> Texts(Harness h)
-        {
-            List<string> texts = new List<string>();
-            foreach (DrawCall call in h.Drawn)
-            {
-                object texture;
-                if (call.Effect != h.Core.effectSprite2D || !call.Parameters.TryGetValue("tex0_Tex", out texture) || texture != h.Core.textureFont) continue;
-                StringBuilder text = new StringBuilder();
-                for (int i = 0; i < call.PrimitiveCount / 2; i++)
-                {
-                    Vector2 uv = ((VertexPositionColorTexture)call.Vertices[i * 6]).TextureCoordinate;
-                    text.Append((char)(Math.Round(uv.X * 16) + Math.Round(uv.Y * 16) * 16));
-                }
-                texts.Add(text.ToString());
-            }
-            return texts;
-        }
-
         /// <summary>The lower colour of the charge gauge's fill, or null when it is empty.</summary>
         static Color? GaugeFill(Harness h)
         {
@@ -125,7 +106,7 @@ namespace TormeBex.Tests
                 Assert.Equal(3, stage.OnEvent(h.Core, StageEvent.GetShoot, 0));
                 h.Settle();
                 h.Frames(1);
-                List<string> texts = Texts(h);
+                List<string> texts = h.Texts();
                 Assert.Contains("       SCORE " + score.ToString("D8"), texts);
                 Assert.Contains("       SHOOT 00000003", texts);
                 Assert.Contains("     DESTROY " + destroy.ToString("D8"), texts);
@@ -165,7 +146,7 @@ namespace TormeBex.Tests
                 Assert.DoesNotContain(target, enemies);
                 Assert.Contains(target, h.Core.gameObjectSet.gameObjectCacheEnemy_S0000.listGameObjectCache);
                 Assert.Equal((3 * 10 + 500) * 3, Score(h));
-                Assert.Contains("SCORE 00001590 [x3]", Texts(h));
+                Assert.Contains("SCORE 00001590 [x3]", h.Texts());
                 Assert.Contains("cue play se_enemy_destroy_1", h.Console_);
             }
         }
@@ -177,26 +158,26 @@ namespace TormeBex.Tests
             {
                 h.Hold(One, Buttons.A);
                 h.Frames(19);
-                Assert.Contains("SCORE 00000000 [x1]", Texts(h));
+                Assert.Contains("SCORE 00000000 [x1]", h.Texts());
                 Assert.Equal(Color.Orange, GaugeFill(h));
                 h.Frames(1);
-                Assert.Contains("SCORE 00000000 [x2]", Texts(h));
+                Assert.Contains("SCORE 00000000 [x2]", h.Texts());
                 h.Frames(20);
-                Assert.Contains("SCORE 00000000 [x3]", Texts(h));
+                Assert.Contains("SCORE 00000000 [x3]", h.Texts());
                 Assert.Equal(2, h.Console_.Split('\n').Count(l => l == "cue play se_charge"));
 
                 h.Release(One);
                 h.Frames(1);
                 Assert.Contains("cue play se_chargerelease", h.Console_);
-                Assert.Contains("SCORE 00000000 [x3]", Texts(h));
+                Assert.Contains("SCORE 00000000 [x3]", h.Texts());
                 Assert.Equal(Color.Green, GaugeFill(h));
 
                 // The release lasts 300 frames, then the wait (120 frames a level) lets nothing charge.
                 h.Frames(300);
-                Assert.Contains("SCORE 00000000 [x1]", Texts(h));
+                Assert.Contains("SCORE 00000000 [x1]", h.Texts());
                 h.Hold(One, Buttons.A);
                 h.Frames(60);
-                Assert.Contains("SCORE 00000000 [x1]", Texts(h));
+                Assert.Contains("SCORE 00000000 [x1]", h.Texts());
                 Assert.Equal(Color.Blue, GaugeFill(h));
             }
         }
@@ -226,7 +207,7 @@ namespace TormeBex.Tests
                 h.ToTitle();
                 h.Press(One, Buttons.A);
                 h.Settle();
-                texts = Texts(h);
+                texts = h.Texts();
                 return (int)Harness.Private(h.Core.taskShooting.scenario, "time");
             }
         }
@@ -267,10 +248,10 @@ namespace TormeBex.Tests
                 GamePad.SetState(PlayerIndex.Two, new GamePadState(new Vector2(0.5f, 0.25f), Vector2.Zero, 0, 0));
                 h.Frames(10);
                 Assert.Equal(new Vector3(40, 0, -20), player.position);
-                Assert.Contains("SPEED HIGH", Texts(h));
+                Assert.Contains("SPEED HIGH", h.Texts());
 
                 h.Press(PlayerIndex.Two, Buttons.LeftShoulder);
-                Assert.Contains("SPEED LOW", Texts(h));
+                Assert.Contains("SPEED LOW", h.Texts());
                 Assert.Contains("cue play se_speed", h.Console_);
                 GamePad.SetState(PlayerIndex.Two, new GamePadState(new Vector2(0.5f, 0), Vector2.Zero, 0, 0));
                 h.Frames(10);
@@ -295,7 +276,7 @@ namespace TormeBex.Tests
                 h.Hold(One, Buttons.DPadRight);
                 h.Frames(301);
                 Assert.Equal(Vector3.Zero, player.position);
-                List<string> texts = Texts(h);
+                List<string> texts = h.Texts();
                 Assert.Contains("R E C O V E R Y", texts);
                 Assert.Contains("50%", texts);
 
@@ -304,7 +285,7 @@ namespace TormeBex.Tests
                 h.Hold(One, Buttons.DPadRight);
                 h.Frames(10);
                 Assert.Equal(new Vector3(80, 0, 0), player.position);
-                Assert.DoesNotContain("R E C O V E R Y", Texts(h));
+                Assert.DoesNotContain("R E C O V E R Y", h.Texts());
             }
         }
 
@@ -326,7 +307,7 @@ namespace TormeBex.Tests
                     h.Frames(20);
                 }
                 Assert.Empty(enemies);
-                texts = Texts(h);
+                texts = h.Texts();
                 console = h.Console_;
                 return Score(h);
             }
