@@ -31,7 +31,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public Color(float r, float g, float b, float a) : this(ToByte(r), ToByte(g), ToByte(b), ToByte(a)) { }
         public Color(Vector4 v) : this(v.X, v.Y, v.Z, v.W) { }
         static byte ToByte(float f) { return (byte)Math.Round(Math.Clamp(f, 0f, 1f) * 255f); }
-        public Vector4 ToVector4() { return new Vector4(R / 255f, G / 255f, B / 255f, A / 255f); }
         public static Color White { get { return new Color(255, 255, 255); } }
         public static Color Black { get { return new Color(0, 0, 0); } }
         public static Color Gray { get { return new Color(128, 128, 128); } }
@@ -193,7 +192,6 @@ namespace Microsoft.Xna.Framework.Graphics
         internal EffectParameter(string name) { Name = name; }
         public string Name { get; private set; }
         internal object value;
-        public void SetValue(bool value) { this.value = value; }
         public void SetValue(int value) { this.value = value; }
         public void SetValue(float value) { this.value = value; }
         public void SetValue(Vector2 value) { this.value = value; }
@@ -201,10 +199,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public void SetValue(Vector4 value) { this.value = value; }
         public void SetValue(Matrix value) { this.value = value; }
         public void SetValue(Texture value) { this.value = value; }
-        public float GetValueSingle() { return (float)value; }
-        public Vector4 GetValueVector4() { return (Vector4)value; }
-        public Matrix GetValueMatrix() { return (Matrix)value; }
-        public Texture2D GetValueTexture2D() { return (Texture2D)value; }
     }
 
     public class EffectParameterCollection
@@ -247,7 +241,6 @@ namespace Microsoft.Xna.Framework.Graphics
         readonly EffectPass[] passes;
         internal EffectPassCollection(Effect effect) { passes = new EffectPass[] { new EffectPass(effect) }; }
         public EffectPass this[int index] { get { return passes[index]; } }
-        public int Count { get { return passes.Length; } }
         public IEnumerator<EffectPass> GetEnumerator() { return ((IEnumerable<EffectPass>)passes).GetEnumerator(); }
     }
 
@@ -291,7 +284,6 @@ namespace Microsoft.Xna.Framework.Graphics
         }
         /// <summary>Stand-in only: the asset name the effect was loaded from.</summary>
         public string Name { get; private set; }
-        public GraphicsDevice GraphicsDevice { get { return graphicsDevice; } }
         public EffectParameterCollection Parameters { get; private set; }
         public EffectTechniqueCollection Techniques { get; private set; }
         /// <summary>Until one is set, the current technique is the effect's first, "Default".</summary>

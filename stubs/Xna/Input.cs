@@ -69,14 +69,12 @@ namespace Microsoft.Xna.Framework.Input
             Triggers = new GamePadTriggers(leftTrigger, rightTrigger);
             Buttons = new GamePadButtons(all);
             DPad = new GamePadDPad(Of(all, Input.Buttons.DPadUp), Of(all, Input.Buttons.DPadDown), Of(all, Input.Buttons.DPadLeft), Of(all, Input.Buttons.DPadRight));
-            IsConnected = true;
         }
         static ButtonState Of(Buttons all, Buttons b) { return (all & b) != 0 ? ButtonState.Pressed : ButtonState.Released; }
         public GamePadThumbSticks ThumbSticks { get; private set; }
         public GamePadTriggers Triggers { get; private set; }
         public GamePadButtons Buttons { get; private set; }
         public GamePadDPad DPad { get; private set; }
-        public bool IsConnected { get; private set; }
     }
 
     public static class GamePad

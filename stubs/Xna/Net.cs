@@ -61,8 +61,6 @@ namespace Microsoft.Xna.Framework.Net
         internal readonly NetworkSession session;
         internal AvailableNetworkSession(NetworkSession session) { this.session = session; }
         public string HostGamertag { get { return session.hostGamertag; } }
-        public int CurrentGamerCount { get { return session.gamerCount; } }
-        public int OpenPublicGamerSlots { get { return session.maxGamers - session.gamerCount; } }
     }
 
     public class AvailableNetworkSessionCollection : ReadOnlyCollection<AvailableNetworkSession>, IDisposable
@@ -88,7 +86,6 @@ namespace Microsoft.Xna.Framework.Net
             this.gamerCount = 1;
         }
 
-        public NetworkSessionType SessionType { get { return sessionType; } }
         public bool IsHost { get; private set; }
         public bool IsDisposed { get; private set; }
 

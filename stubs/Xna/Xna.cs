@@ -18,7 +18,6 @@ namespace Microsoft.Xna.Framework
 
     public static class MathHelper
     {
-        public const float Pi = (float)Math.PI;
         public const float TwoPi = (float)(Math.PI * 2);
         public static float ToRadians(float degrees) { return (float)(degrees * Math.PI / 180.0); }
         public static float ToDegrees(float radians) { return (float)(radians * 180.0 / Math.PI); }
@@ -30,10 +29,7 @@ namespace Microsoft.Xna.Framework
         public float X, Y;
         public Vector2(float x, float y) { X = x; Y = y; }
         public static Vector2 Zero { get { return new Vector2(0, 0); } }
-        public static Vector2 One { get { return new Vector2(1, 1); } }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.X + b.X, a.Y + b.Y); }
-        public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.X - b.X, a.Y - b.Y); }
-        public static Vector2 operator *(Vector2 a, float s) { return new Vector2(a.X * s, a.Y * s); }
         public override string ToString() { return "{X:" + X + " Y:" + Y + "}"; }
     }
 
@@ -42,27 +38,16 @@ namespace Microsoft.Xna.Framework
     {
         public float X, Y, Z;
         public Vector3(float x, float y, float z) { X = x; Y = y; Z = z; }
-        public Vector3(float value) { X = Y = Z = value; }
         internal Vector3(System.Numerics.Vector3 v) { X = v.X; Y = v.Y; Z = v.Z; }
         internal System.Numerics.Vector3 N { get { return new System.Numerics.Vector3(X, Y, Z); } }
         public static Vector3 Zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 One { get { return new Vector3(1, 1, 1); } }
         public static Vector3 Up { get { return new Vector3(0, 1, 0); } }
-        public float Length() { return N.Length(); }
-        public float LengthSquared() { return N.LengthSquared(); }
-        public void Normalize() { this = Normalize(this); }
-        public static Vector3 Normalize(Vector3 v) { return new Vector3(System.Numerics.Vector3.Normalize(v.N)); }
-        public static float Dot(Vector3 a, Vector3 b) { return System.Numerics.Vector3.Dot(a.N, b.N); }
-        public static Vector3 Cross(Vector3 a, Vector3 b) { return new Vector3(System.Numerics.Vector3.Cross(a.N, b.N)); }
         public static float Distance(Vector3 a, Vector3 b) { return System.Numerics.Vector3.Distance(a.N, b.N); }
         public static Vector3 Transform(Vector3 v, Matrix m) { return new Vector3(System.Numerics.Vector3.Transform(v.N, m.N)); }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.N + b.N); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.N - b.N); }
-        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.X, -a.Y, -a.Z); }
         public static Vector3 operator *(Vector3 a, float s) { return new Vector3(a.N * s); }
-        public static Vector3 operator *(float s, Vector3 a) { return new Vector3(a.N * s); }
-        public static Vector3 operator *(Vector3 a, Vector3 b) { return new Vector3(a.N * b.N); }
-        public static Vector3 operator /(Vector3 a, float s) { return new Vector3(a.N / s); }
         public static bool operator ==(Vector3 a, Vector3 b) { return a.N == b.N; }
         public static bool operator !=(Vector3 a, Vector3 b) { return a.N != b.N; }
         public override bool Equals(object obj) { return obj is Vector3 && ((Vector3)obj) == this; }
@@ -75,12 +60,8 @@ namespace Microsoft.Xna.Framework
     {
         public float X, Y, Z, W;
         public Vector4(float x, float y, float z, float w) { X = x; Y = y; Z = z; W = w; }
-        public Vector4(Vector3 v, float w) { X = v.X; Y = v.Y; Z = v.Z; W = w; }
         public static Vector4 Zero { get { return new Vector4(0, 0, 0, 0); } }
         public static Vector4 One { get { return new Vector4(1, 1, 1, 1); } }
-        public static Vector4 operator +(Vector4 a, Vector4 b) { return new Vector4(a.X + b.X, a.Y + b.Y, a.Z + b.Z, a.W + b.W); }
-        public static Vector4 operator -(Vector4 a, Vector4 b) { return new Vector4(a.X - b.X, a.Y - b.Y, a.Z - b.Z, a.W - b.W); }
-        public static Vector4 operator *(Vector4 a, float s) { return new Vector4(a.X * s, a.Y * s, a.Z * s, a.W * s); }
         public static bool operator ==(Vector4 a, Vector4 b) { return a.X == b.X && a.Y == b.Y && a.Z == b.Z && a.W == b.W; }
         public static bool operator !=(Vector4 a, Vector4 b) { return !(a == b); }
         public override bool Equals(object obj) { return obj is Vector4 && ((Vector4)obj) == this; }
@@ -104,15 +85,12 @@ namespace Microsoft.Xna.Framework
         {
             get { return new Matrix4x4(M11, M12, M13, M14, M21, M22, M23, M24, M31, M32, M33, M34, M41, M42, M43, M44); }
         }
-        public static Matrix Identity { get { return new Matrix(Matrix4x4.Identity); } }
         public Vector3 Translation { get { return new Vector3(M41, M42, M43); } }
         public static Matrix CreateLookAt(Vector3 position, Vector3 target, Vector3 up) { return new Matrix(Matrix4x4.CreateLookAt(position.N, target.N, up.N)); }
         public static Matrix CreatePerspectiveFieldOfView(float fov, float aspect, float near, float far) { return new Matrix(Matrix4x4.CreatePerspectiveFieldOfView(fov, aspect, near, far)); }
         public static Matrix CreateRotationX(float radians) { return new Matrix(Matrix4x4.CreateRotationX(radians)); }
         public static Matrix CreateRotationY(float radians) { return new Matrix(Matrix4x4.CreateRotationY(radians)); }
         public static Matrix CreateRotationZ(float radians) { return new Matrix(Matrix4x4.CreateRotationZ(radians)); }
-        public static Matrix CreateScale(float scale) { return new Matrix(Matrix4x4.CreateScale(scale)); }
-        public static Matrix CreateScale(float x, float y, float z) { return new Matrix(Matrix4x4.CreateScale(x, y, z)); }
         public static Matrix CreateScale(Vector3 scale) { return new Matrix(Matrix4x4.CreateScale(scale.N)); }
         public static Matrix CreateTranslation(float x, float y, float z) { return new Matrix(Matrix4x4.CreateTranslation(x, y, z)); }
         public static Matrix CreateTranslation(Vector3 position) { return new Matrix(Matrix4x4.CreateTranslation(position.N)); }
@@ -129,11 +107,7 @@ namespace Microsoft.Xna.Framework
         public override int GetHashCode() { return N.GetHashCode(); }
     }
 
-    public class GameTime
-    {
-        public TimeSpan TotalGameTime { get; internal set; }
-        public TimeSpan ElapsedGameTime { get; internal set; }
-    }
+    public class GameTime { }
 
     public interface IGameComponent { void Initialize(); }
 
@@ -210,8 +184,6 @@ namespace Microsoft.Xna.Framework
                 Initialize();
             }
             frame++;
-            gameTime.ElapsedGameTime = TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
-            gameTime.TotalGameTime = TimeSpan.FromTicks(frame * TimeSpan.TicksPerSecond / 60);
             Update(gameTime);
             if (!exitRequested) Draw(gameTime);
             if (exitRequested)
