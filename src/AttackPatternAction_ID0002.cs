@@ -44,7 +44,7 @@ namespace TormeBex
             ref float direction)
         {
             // 方向を拡散する
-            direction = initialDirection + gameCore.random.Next(-(int)range, (int)range);
+            direction = initialDirection + gameCore.random.Next(-(int)range, (int)range + 1);
         }
     }
 }

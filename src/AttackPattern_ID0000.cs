@@ -50,7 +50,7 @@ namespace TormeBex
                             attackScale,
                             attackWait * num,
                             attackPower,
-                            (attackDirection + 360 / attackDivide * divide),
+                            (attackDirection + 360.0f / attackDivide * divide),
                             speed - speedDecay * num,
                             texture,
                             collisionType,

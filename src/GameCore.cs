@@ -190,17 +190,17 @@ namespace TormeBex
             //  デバイス能力の設定
             int quality = 0;
             quality = 0;
-            // Whatever the check returns, the next step requests four samples, so the count
-            // written to quality is the only part of its result that is used.
-            ga.CheckDeviceMultiSampleType(DeviceType.Hardware, df, false, MultiSampleType.FourSamples, out quality);
-
-            //  デバイスの設定
-            pp.MultiSampleType = MultiSampleType.FourSamples;
-            // CheckDeviceMultiSampleType reports the number of quality levels the adapter supports
-            // for four-sample antialiasing, and valid quality indices run from zero to that count
-            // minus one. Subtracting one therefore selects the highest supported level. If the
-            // adapter reports zero levels, this becomes -1.
-            pp.MultiSampleQuality = quality - 1;
+            // Four samples are requested only when the adapter supports them with at least one
+            // quality level; otherwise the device is created without antialiasing.
+            if (ga.CheckDeviceMultiSampleType(DeviceType.Hardware, df, false, MultiSampleType.FourSamples, out quality) && quality > 0)
+            {
+                //  デバイスの設定
+                pp.MultiSampleType = MultiSampleType.FourSamples;
+                // CheckDeviceMultiSampleType reports the number of quality levels the adapter
+                // supports for four-sample antialiasing, and valid quality indices run from zero to
+                // that count minus one. Subtracting one therefore selects the highest supported level.
+                pp.MultiSampleQuality = quality - 1;
+            }
         }
 
         /// <summary>
@@ -541,12 +541,13 @@ namespace TormeBex
         /// </summary>
         public void UnloadGraphicsContent(bool unloadAllContent)
         {
-            // Only the engine, the wave bank and the sound bank are released here, and only on a
-            // full unload. Content loaded through the ContentManager stays in that manager's care.
+            // Only the engine, the two wave banks and the sound bank are released here, and only on
+            // a full unload. Content loaded through the ContentManager stays in that manager's care.
             if (unloadAllContent)
             {
                 audioEngine.Dispose();
                 waveBank.Dispose();
+                audioBank.Dispose();
                 soundBank.Dispose();
             }
         }

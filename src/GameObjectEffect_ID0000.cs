@@ -67,6 +67,8 @@ namespace TormeBex
             this.renderColorTo.Z = renderColorTo.Z;
             this.renderColorTo.W = renderColorTo.W;
 
+            this.renderColor = renderColorFrom;
+
             this.curve = curve;
             this.dispFrame = dispFrame;
             this.dispFrameCnt = 0;

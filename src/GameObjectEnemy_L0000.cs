@@ -52,8 +52,10 @@ namespace TormeBex
             this.wait = wait;
 
             // Entry slide lasts 120 frames; the sway phase uses 300.
+            step = 0;
             frame = 120;
             frameCnt = 0;
+            attack = null;
 
             positionFrom = new Vector3(470.0f, 0.0f, 0.0f);
             positionTo = new Vector3(160.0f, 0.0f, 0.0f);
@@ -87,7 +89,6 @@ namespace TormeBex
             {
                 // 移動
                 float param = (float)frameCnt / (float)frame;
-                // step is not reset in Initialize, so a cached instance keeps its previous step.
                 if (step == 0)
                 {
                     position.X = GameMath.Leap(positionFrom.X, positionTo.X, param);
@@ -223,9 +224,9 @@ namespace TormeBex
 
         public override void GetCollisionRegion(out int startX, out int startY, out int endX, out int endY)
         {
-            // 32x32 region centred on X/Z, matching the hit radius.
-            GetCollisionRegion(position.X - 16, position.Z - 16, out startX, out startY);
-            GetCollisionRegion(position.X + 16, position.Z + 16, out endX, out endY);
+            // 64x64 region centred on X/Z, matching the hit radius.
+            GetCollisionRegion(position.X - 32, position.Z - 32, out startX, out startY);
+            GetCollisionRegion(position.X + 32, position.Z + 32, out endX, out endY);
         }//GetCollisionRegion
 
         private void CalculateMatrix(GameCore gameCore)

@@ -52,8 +52,10 @@ namespace TormeBex
             this.wait = wait;
 
             // The entry slide lasts 120 frames; Move switches frame to 300 for the sway phase.
+            step = 0;
             frame = 120;
             frameCnt = 0;
+            attack = null;
 
             positionFrom = new Vector3(470.0f, 0.0f, 0.0f);
             positionTo = new Vector3(160.0f, 0.0f, 0.0f);
@@ -90,8 +92,6 @@ namespace TormeBex
             {
                 // 移動
                 float param = (float)frameCnt / (float)frame;
-                // step is never reset in Initialize, so a recycled instance keeps its old step
-                // value.
                 if (step == 0)
                 {
                     position.X = GameMath.Leap(positionFrom.X, positionTo.X, param);
@@ -227,9 +227,9 @@ namespace TormeBex
 
         public override void GetCollisionRegion(out int startX, out int startY, out int endX, out int endY)
         {
-            // Collision region is a 32x32 box centred on X/Z, matching the 32 hit radius.
-            GetCollisionRegion(position.X - 16, position.Z - 16, out startX, out startY);
-            GetCollisionRegion(position.X + 16, position.Z + 16, out endX, out endY);
+            // Collision region is a 64x64 box centred on X/Z, matching the 32 hit radius.
+            GetCollisionRegion(position.X - 32, position.Z - 32, out startX, out startY);
+            GetCollisionRegion(position.X + 32, position.Z + 32, out endX, out endY);
         }//GetCollisionRegion
 
         private void CalculateMatrix(GameCore gameCore)

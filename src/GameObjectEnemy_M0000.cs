@@ -63,6 +63,7 @@ namespace TormeBex
             this.drawAlpha = 0.0f;
             //登場開始までのウェイト
             this.wait = wait;
+            this.attack = null;
             
             //行列計算
             this.CalculateMatrix(gameCore);

@@ -84,6 +84,7 @@ namespace TormeBex
             this.frame = 240;
             //フレームカウンタ
             this.frameCnt = 0;
+            this.attack = null;
 
             // Only patterns 0 and 1 set a path. Any other value reuses the from and to left by an
             // earlier run of a pooled object.

@@ -75,6 +75,8 @@ namespace TormeBex
             drawAlpha = 0.0f;
             this.wait = wait;
             this.param = param;
+            frameCnt = 0;
+            attack = null;
 
             // At angle 0, both start points are X 0, and Z is 140 for param 0 or -140 otherwise.
             if (param == 0)

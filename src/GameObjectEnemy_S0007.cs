@@ -22,9 +22,6 @@ namespace TormeBex
         /// Only set by the field initializer, so every swing lasts 120 frames.
         /// </summary>
         int frame = 120;
-        /// <summary>
-        /// frameCnt is not reset in Initialize; a cached instance resumes its old count.
-        /// </summary>
         int frameCnt;
         AttackExecutor attack;
 
@@ -57,6 +54,7 @@ namespace TormeBex
 
             // 30 frames of invulnerability after appearing.
             collisionWait = 30;
+            frameCnt = 0;
 
             CalculateMatrix(gameCore);
         }// Initialize()

@@ -306,10 +306,12 @@ namespace TormeBex
 				int collisionRegionStartY = 0;
 				int collisionRegionEndX = 0;
 				int collisionRegionEndY = 0;
+				// Set once gameObject1 is destroyed, so that it meets nothing in its other cells.
+				bool isRemove = false;
 				gameObject1.GetCollisionRegion(out collisionRegionStartX, out collisionRegionStartY, out collisionRegionEndX, out collisionRegionEndY);
-				for (int y = collisionRegionStartY; y <= collisionRegionEndY; y++)
+				for (int y = collisionRegionStartY; y <= collisionRegionEndY && !isRemove; y++)
 				{
-					for (int x = collisionRegionStartX; x <= collisionRegionEndX; x++)
+					for (int x = collisionRegionStartX; x <= collisionRegionEndX && !isRemove; x++)
 					{
 						// Reset for each cell, so only an object removed from this cell is taken
 						// out of it.
@@ -325,6 +327,7 @@ namespace TormeBex
 								if (hit2Remove == true)
 								{
 									listRemove.Add(gameObject1);
+									isRemove = true;
 								}
 								hit2Remove = gameObject2.Collision(gameCore, gameObject1);
 								if (hit2Remove == true)
@@ -344,8 +347,6 @@ namespace TormeBex
 					}
 				}
 			}
-			// gameObject1 may be added more than once if it is hit in several cells; removing an
-			// object that is already gone does nothing.
 			foreach (GameObjectBase gameObject1 in listRemove)
 			{
 				listGameObject1.Remove(gameObject1);

@@ -29,8 +29,7 @@ namespace TormeBex
                 float rad = 0.0f;
 
                 // Curve cycles through a full sine period every cycle+1 frames, since frame runs
-                // from 0 to cycle inclusive. The base is ignored and only the offset is returned.
-                // A cycle of 0 divides by zero.
+                // from 0 to cycle inclusive, around the base value. A cycle of 0 divides by zero.
                 rad = ( float )frame / ( float )cycle * MathHelper.TwoPi; 
 
                 if( frame == cycle ) {
@@ -41,7 +40,7 @@ namespace TormeBex
 
                 // The offset peaks at ±param, reaching param a quarter of the way through the
                 // period.
-                return ( float )Math.Sin( rad ) * ( param );
+                return ( float )Math.Sin( rad ) * ( param ) + paramBase;
             }
 
             return paramBase;

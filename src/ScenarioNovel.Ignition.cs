@@ -317,8 +317,8 @@ namespace TormeBex
 
 				if (sound.bgm != paramBgm)
 				{
-					// Naming "null" stops the current track but leaves its name stored, so the
-					// same track named again will not restart.
+					// Naming "null" stops the current track and stores "null", so the same track
+					// named again restarts.
 					if (sound.bgm != "null")
 					{
 						audioManager.RequestStop(sound.bgm);
@@ -326,8 +326,8 @@ namespace TormeBex
 					if (paramBgm != "null")
 					{
 						audioManager.RequestPlay(paramBgm);
-						sound.bgm = paramBgm;
 					}
+					sound.bgm = paramBgm;
 				}
 
 				scriptPtr++;
@@ -345,8 +345,8 @@ namespace TormeBex
 					if (paramVoice != "null")
 					{
 						audioManager.RequestPlay(paramVoice);
-						sound.voice = paramVoice;
 					}
+					sound.voice = paramVoice;
 				}
 
 				scriptPtr++;
@@ -386,7 +386,7 @@ namespace TormeBex
 			{
 				paramSound = param[1];
 
-				if (paramSound != null)
+				if (paramSound != "null")
 				{
 					audioManager.RequestPlay(paramSound);
 				}
@@ -416,6 +416,11 @@ namespace TormeBex
 				expansionCommandData.command = param[1];
 				expansionCommandData.param = param[2];
 				EnterExpansionCommand();
+			}
+			else
+			{
+				// 不明な行は読み飛ばす
+				scriptPtr++;
 			}
 
 			return false;

@@ -71,12 +71,13 @@ namespace TormeBex
         public ScenarioShootingReturnVal Update( GameCore gameCore )
         {
             // The timer is checked before the command loop, so a jump made here takes effect in
-            // this same frame. If the label is not found, the pointer becomes -1 and indexing the
-            // scenario throws.
+            // this same frame, and ends a WaitFrame still counting. If the label is not found, the
+            // pointer becomes -1 and indexing the scenario throws.
             if( timer > 0 ) {
                 timer--;
                 if( timer == 0 ) {
                     scenarioCounter = GetScenarioPointer( timerJump );
+                    commandVariable = -1;
                 }
             }
             // The stage clock counts down one step per Update and reports every remaining value to

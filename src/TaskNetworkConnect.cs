@@ -262,7 +262,12 @@ namespace TormeBex
 							try
 							{
 								// The returned collection may be empty; EnterSessionSelect treats
-								// an empty result as a search failure.
+								// an empty result as a search failure. The previous search's
+								// collection is disposed before it is replaced.
+								if (availableSessions != null)
+								{
+									availableSessions.Dispose();
+								}
 								availableSessions = NetworkSession.EndFind(asyncResult);
 								EnterSessionSelect();
 							}

@@ -100,6 +100,8 @@ namespace TormeBex
             GameCore gameCore
             )
         {
+            // ユーザーインターフェースを片付けます。
+            userinterfaceList.Clear();
         }
 
         /// <summary>

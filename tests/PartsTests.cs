@@ -139,7 +139,7 @@ namespace TormeBex.Tests
             curve.type = ParamTransitionType.Curve;
             curve.cycle = 4;
             curve.param = 2;
-            float[] expected = { 0, 2, 0, -2, 0, 0, 2 };
+            float[] expected = { 10, 12, 10, 8, 10, 10, 12 };
             foreach (float e in expected) Assert.Equal(e, curve.Transition(10), 4);
 
             Assert.Equal(10, new ParamTransition().Transition(10));
@@ -323,7 +323,7 @@ namespace TormeBex.Tests
                 h.Core.random = new Random(7);
                 Random same = new Random(7);
                 List<GameObjectAttack> spread = Fire(h, PatternAction("ID0002", 30f), null, 20);
-                Assert.Equal(Enumerable.Range(0, 20).Select(i => 90f + same.Next(-30, 30)), spread.Select(Direction));
+                Assert.Equal(Enumerable.Range(0, 20).Select(i => 90f + same.Next(-30, 31)), spread.Select(Direction));
                 Assert.True(spread.Select(Direction).Distinct().Count() > 1);
             }
         }

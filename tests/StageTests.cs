@@ -329,6 +329,37 @@ namespace TormeBex.Tests
         }
 
         [Fact]
+        public void EnemyInitializedAgainAfterAnEarlierLifeStartsItsPathAndAttackAnew()
+        {
+            using (Harness h = new Harness())
+            {
+                GameCore core = h.Core;
+                core.gameObjectSet.Initialize(core);
+                GameObjectEnemy_L0000 l0 = new GameObjectEnemy_L0000();
+                GameObjectEnemy_L0001 l1 = new GameObjectEnemy_L0001();
+                GameObjectEnemy_M0002 m2 = new GameObjectEnemy_M0002();
+                GameObjectEnemy_S0007 s7 = new GameObjectEnemy_S0007();
+                GameObjectBase[] enemies = { l0, l1, m2, s7 };
+                // A first life well into the path (L past its 120-frame entry, S0007 at its swing's end), then a second.
+                for (int life = 0; life < 2; life++)
+                {
+                    l0.Initialize(core, 0);
+                    l1.Initialize(core, 0);
+                    m2.Initialize(core, 0, 0);
+                    s7.Initialize(core, 0, 3);
+                    foreach (GameObjectBase e in enemies) Assert.Null(Harness.Private(e, "attack"));
+                    foreach (GameObjectBase e in enemies) e.Move(core);
+                    Assert.Equal(470, l0.position.X, 3);
+                    Assert.Equal(470, l1.position.X, 3);
+                    Assert.Equal(400, m2.position.X, 3);
+                    Assert.Equal(384, s7.position.X, 3);
+                    foreach (GameObjectBase e in enemies) for (int i = 0; i < 150; i++) e.Move(core);
+                    Assert.NotNull(Harness.Private(m2, "attack"));
+                }
+            }
+        }
+
+        [Fact]
         public void ScriptCommandsWaitJumpAndTimeAsWritten()
         {
             // WaitFrame,N holds N frames; running off the last line ends the stage into the result.
@@ -352,6 +383,13 @@ namespace TormeBex.Tests
                 List<KeyValuePair<int, string>> lines = Run(h, 200, () => h.CurrentTask is TaskResult);
                 Assert.Equal(50, At(lines, "cue play out").Single() - At(lines, "cue play in").Single());
                 Assert.IsType<TaskResult>(h.CurrentTask);
+            }
+            // A Timer that ends a WaitFrame leaves the next WaitFrame its own count.
+            using (Harness h = Stage("WaitFrame,100", "Timer,50", "TimerJump,out", "WaitFrame,200", "Label,out", "AudioPlay,in",
+                                     "WaitFrame,20", "AudioPlay,out"))
+            {
+                List<KeyValuePair<int, string>> lines = Run(h, 300, () => h.CurrentTask is TaskResult);
+                Assert.Equal(20, At(lines, "cue play out").Single() - At(lines, "cue play in").Single());
             }
             // WaitEnemyDestroy holds until the wave (here two M0003 leaving the screen) is gone.
             using (Harness h = Stage("WaitFrame,100", "AudioPlay,in", "Enemy,pattern_m04", "WaitEnemyDestroy", "AudioPlay,out"))

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -189,6 +190,19 @@ namespace TormeBex.Tests
         }
 
         [Fact]
+        public void BlankAndUnknownScriptLinesAreSkipped()
+        {
+            using (Harness h = new Harness())
+            {
+                h.Core.taskIntroduction.SetScript(new List<string> { "", "nosuchcommand,1", "se,se_x", "waittime,30" });
+                int from = 0;
+                // Run apart, so that a script stuck on a line fails here instead of hanging the tests.
+                Assert.True(Task.Run(() => { from = EnterScene(h, 1); h.Frames(10); }).Wait(20000));
+                Assert.Contains("cue play se_x", Cues(h, from));
+            }
+        }
+
+        [Fact]
         public void BgmAndVoiceSwitchStopTheOldCueNullStopsAndConsecutiveVoiceCountsInFourDigits()
         {
             using (Harness h = new Harness())
@@ -203,6 +217,8 @@ namespace TormeBex.Tests
                     "setconsecutivevoice,3,cv_,9", "consecutivevoice,3", "waittime,0",
                     "consecutivevoice,3", "waittime,0",
                     "se,se_x", "bgm,null", "waittime,0",
+                    "bgm,bgm_b", "voice,null", "waittime,0",
+                    "voice,cv_0010", "waittime,0",
                 });
                 int from = EnterScene(h, 1);
                 h.Settle();
@@ -217,9 +233,12 @@ namespace TormeBex.Tests
                     "cue play cv_0009",
                     "cue play cv_0010", "cue stop cv_0009",
                     "cue play se_x", "cue stop bgm_b",
-                }, cues.Take(12));
+                    // After null, the same name plays again.
+                    "cue play bgm_b", "cue stop cv_0010",
+                    "cue play cv_0010",
+                }, cues.Take(15));
                 // End stops what the scene still holds.
-                Assert.Equal(new[] { "cue stop cv_0010", "cue stop se_x" }, cues.Skip(12).OrderBy(c => c));
+                Assert.Equal(new[] { "cue stop bgm_b", "cue stop cv_0010", "cue stop se_x" }, cues.Skip(15).OrderBy(c => c));
             }
         }
     }
