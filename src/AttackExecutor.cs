@@ -21,14 +21,11 @@ namespace TormeBex
 
         private string name;
 
-        /// <summary>
-        /// attackPattern is the number of pattern slots, not a pattern.
-        /// </summary>
-        public AttackExecutor(string name, int attackPattern)
+        public AttackExecutor(string name, int attackPatternCount)
         {
             this.name = name;
 
-            this.attackPattern = new AttackPatternBase[attackPattern];
+            this.attackPattern = new AttackPatternBase[attackPatternCount];
         }
 
 		/// <summary>

@@ -34,18 +34,15 @@ namespace TormeBex
 
         public AttackExecutor GetAttackExecutor(GameCore gameCore, string name)
         {
-            AttackExecutorCreate impel = (AttackExecutorCreate)attackExecutorCreate[name];
-            AttackExecutor retVal = null;
+            AttackExecutorCreate create = (AttackExecutorCreate)attackExecutorCreate[name];
 
             // An unknown name yields null, which callers must check.
-            if(impel == null)
+            if(create == null)
             {
                 return null;
             }
 
-            retVal = impel(gameCore);
-
-            return retVal;
+            return create(gameCore);
         }
 
         /// <summary>
@@ -53,10 +50,10 @@ namespace TormeBex
         /// </summary>
         private AttackExecutor Attack_ID0000P(GameCore gameCore)
         {
-            int priority = 16;
+            int frame = 16;
             int delay = 0;
-            int dispFrame = 16;
-            int damage = 4;
+            int attackFrameEnd = 16;
+            int interval = 4;
 
             float speed = 24;
 
@@ -69,12 +66,12 @@ namespace TormeBex
             AttackPattern_ID0002 attack1 = new AttackPattern_ID0002();
 
             // 攻撃パターン生成
-            attack0.Initialize(gameCore, priority, damage, delay, dispFrame, 1, 0, 1, 16, 0, speed, AttackPatternDirectionMode.Normal, null, null, gameCore.textureEnergyballB, "se_shoot");
+            attack0.Initialize(gameCore, frame, interval, delay, attackFrameEnd, 1, 0, 1, 16, 0, speed, AttackPatternDirectionMode.Normal, null, null, gameCore.textureEnergyballB, "se_shoot");
             // SetParam meanings belong to each pattern class; the values are passed through as
             // they stand.
             attack0.SetParam(1, 45);
 
-            attack1.Initialize(gameCore, priority, damage, delay, dispFrame, 1, 0, 1, 16, 180, speed, AttackPatternDirectionMode.Normal, null, null, gameCore.textureEnergyballB, "se_shoot");
+            attack1.Initialize(gameCore, frame, interval, delay, attackFrameEnd, 1, 0, 1, 16, 180, speed, AttackPatternDirectionMode.Normal, null, null, gameCore.textureEnergyballB, "se_shoot");
             attack1.SetParam(0, 60);
 
             // 攻撃パターンの登録
@@ -86,10 +83,10 @@ namespace TormeBex
 
         private AttackExecutor Attack_ID0001P(GameCore gameCore)
         {
-            int priority = 16;
+            int frame = 16;
             int delay = 0;
-            int dispFrame = 16;
-            int damage = 4;
+            int attackFrameEnd = 16;
+            int interval = 4;
 
             float speed = 16;
 
@@ -99,7 +96,7 @@ namespace TormeBex
             AttackPattern_ID0001 attack0 = new AttackPattern_ID0001();
 
             // 攻撃パターン生成
-            attack0.Initialize(gameCore, priority, damage, delay, dispFrame, 1, 0, 4, 16, 0, speed, AttackPatternDirectionMode.Normal, null, null, gameCore.textureEnergyballB, "se_shoot");
+            attack0.Initialize(gameCore, frame, interval, delay, attackFrameEnd, 1, 0, 4, 16, 0, speed, AttackPatternDirectionMode.Normal, null, null, gameCore.textureEnergyballB, "se_shoot");
             attack0.SetParam(0, 0);
 
             // 攻撃パターンの登録
@@ -115,16 +112,15 @@ namespace TormeBex
             // 攻撃パターン定義
             AttackPattern_ID0000 attack0 = new AttackPattern_ID0000();
 
-            // Enemy patterns take dispFrame in the third slot, where player patterns take damage.
-            int priority = 120;
+            int frame = 120;
             int delay = 0;
-            int waitFrame = 120;
-            int dispFrame = 120;
+            int attackFrameEnd = 120;
+            int interval = 120;
 
             float speed = 4;
 
             // 攻撃パターン生成
-            attack0.Initialize(gameCore, priority, dispFrame, delay, waitFrame, 1, 0, 1, 16, 0, speed, AttackPatternDirectionMode.Target, null, null, gameCore.textureEnergyballR, null);
+            attack0.Initialize(gameCore, frame, interval, delay, attackFrameEnd, 1, 0, 1, 16, 0, speed, AttackPatternDirectionMode.Target, null, null, gameCore.textureEnergyballR, null);
             attack0.SetParam(8);
 
             // 攻撃パターンの登録
@@ -140,15 +136,15 @@ namespace TormeBex
             // 攻撃パターン定義
             AttackPattern_ID0002 attack0 = new AttackPattern_ID0002();
 
-            int priority = 120;
+            int frame = 120;
             int delay = 0;
-            int waitFrame = 120;
-            int dispFrame = 120;
+            int attackFrameEnd = 120;
+            int interval = 120;
 
             float speed = 4;
 
             // 攻撃パターン生成
-            attack0.Initialize(gameCore, priority, dispFrame, delay, waitFrame, 1, 0, 1, 16, 0, speed, AttackPatternDirectionMode.Target, null, null, gameCore.textureEnergyballR, null);
+            attack0.Initialize(gameCore, frame, interval, delay, attackFrameEnd, 1, 0, 1, 16, 0, speed, AttackPatternDirectionMode.Target, null, null, gameCore.textureEnergyballR, null);
             attack0.SetParam(0, 30);
 
             // 攻撃パターンの登録
@@ -170,18 +166,18 @@ namespace TormeBex
             AttackPatternAction_ID0001 action0 = new AttackPatternAction_ID0001(180, 90);
             AttackPatternAction_ID0001 action1 = new AttackPatternAction_ID0001(-180, 90);
 
-            // The first fire comes after 120 frames, then repeats every 300 frames.
-            int priority = 480;
+            // Each 480-frame run fires every 5 frames from frame 120 to frame 300.
+            int frame = 480;
             int delay = 120;
-            int waitFrame = 300;
-            int dispFrame = 5;
+            int attackFrameEnd = 300;
+            int interval = 5;
 
             float speed = 4;
 
             // 攻撃パターン生成
-            attack0.Initialize(gameCore, priority, dispFrame, delay, waitFrame, 1, 0, 1, 16, 165, speed, AttackPatternDirectionMode.Normal, action0, null, gameCore.textureEnergyballR, null);
+            attack0.Initialize(gameCore, frame, interval, delay, attackFrameEnd, 1, 0, 1, 16, 165, speed, AttackPatternDirectionMode.Normal, action0, null, gameCore.textureEnergyballR, null);
             attack0.SetParam(0, 30);
-            attack1.Initialize(gameCore, priority, dispFrame, delay, waitFrame, 1, 0, 1, 16, 195, speed, AttackPatternDirectionMode.Normal, action1, null, gameCore.textureEnergyballR, null);
+            attack1.Initialize(gameCore, frame, interval, delay, attackFrameEnd, 1, 0, 1, 16, 195, speed, AttackPatternDirectionMode.Normal, action1, null, gameCore.textureEnergyballR, null);
             attack1.SetParam(0, 30);
 
             // 攻撃パターンの登録
