@@ -236,8 +236,8 @@ namespace TormeBex
                         gameCore,
                         position,
                         effectScale,
-                        ( float )( index * 45 ),
-                        ( float )gameCore.random.Next( 50, 150 ) / 100.0f,
+                        index * 45,
+                        gameCore.random.Next( 50, 150 ) / 100.0f,
                         480,
                         textureVolumeRenderingFlame
                     );

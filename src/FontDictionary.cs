@@ -23,13 +23,13 @@ namespace TormeBex
 			{
 				// Each value must read "id,u,v". A missing part or a non-number throws while the
 				// table is being built.
-				string[] str = item.Value.ToString().Split(',');
+				string[] str = item.Value.Split(',');
 				FontDictionaryData fontDictionaryData;
-				fontDictionaryData.textureID = int.Parse(str[0].ToString());
-				fontDictionaryData.textureU = int.Parse(str[1].ToString());
-				fontDictionaryData.textureV = int.Parse(str[2].ToString());
+				fontDictionaryData.textureID = int.Parse(str[0]);
+				fontDictionaryData.textureU = int.Parse(str[1]);
+				fontDictionaryData.textureV = int.Parse(str[2]);
 
-				this.fontDictionary[item.Key.ToString()] = fontDictionaryData;
+				this.fontDictionary[item.Key] = fontDictionaryData;
 			}
 		}
 

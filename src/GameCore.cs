@@ -189,7 +189,6 @@ namespace TormeBex
 
             //  デバイス能力の設定
             int quality = 0;
-            quality = 0;
             // Four samples are requested only when the adapter supports them with at least one
             // quality level; otherwise the device is created without antialiasing.
             if (ga.CheckDeviceMultiSampleType(DeviceType.Hardware, df, false, MultiSampleType.FourSamples, out quality) && quality > 0)

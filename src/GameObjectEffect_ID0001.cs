@@ -88,8 +88,8 @@ namespace TormeBex
                 // it does not move.
                 float rad = MathHelper.ToRadians(direction);
 
-                position.X += (float)(Math.Cos((double)rad) * speed);
-                position.Z += (float)(Math.Sin((double)rad) * speed);
+                position.X += (float)(Math.Cos(rad) * speed);
+                position.Z += (float)(Math.Sin(rad) * speed);
             }
 
             return false;

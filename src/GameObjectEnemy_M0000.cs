@@ -48,7 +48,7 @@ namespace TormeBex
             //位置情報
             this.position.X = -420.0f;
             this.position.Y = 0.0f;
-            this.position.Z = (float) gameCore.random.Next(-116, 116);
+            this.position.Z = gameCore.random.Next(-116, 116);
             //回転情報
             this.rotation.X = 0.0f;
             this.rotation.Y = 90.0f;

@@ -99,7 +99,7 @@ namespace TormeBex
 				position.X = position.X - 1.5f;
 				// Weaves on Z with an amplitude of 120; theta steps 3 degrees a frame, so one full
 				// sweep takes 120 frames, and param sets the direction.
-				position.Z = 120 * (float)Math.Sin(MathHelper.ToRadians((float)theta));
+				position.Z = 120 * (float)Math.Sin(MathHelper.ToRadians(theta));
 				theta = theta + ((param == 0) ? 3: -3);
 				// 消滅判定
 				if (position.X < -384)

@@ -51,7 +51,7 @@ namespace TormeBex
         public void Initialize(GameCore gameCore, int wait, int param)
         {
             //位置情報
-            this.position.X = (float) gameCore.random.Next(100, 256);
+            this.position.X = gameCore.random.Next(100, 256);
             this.position.Y = 0.0f;
             this.position.Z = param == 0 ? -228.0f : 228.0f;
             //回転情報

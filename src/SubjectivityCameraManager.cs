@@ -195,7 +195,7 @@ namespace TormeBex
                 // 5フレームを0、1に換算
                 m = (float)(this.vibrationFrameCnt % 5) / 5f;
                 // コサイン曲線で振幅が0と1で推移する値を作る
-                m = 1.0f - (float)Math.Cos((double)((m * 90f * 3.1415927f) / 180f));
+                m = 1.0f - (float)Math.Cos((m * 90f * 3.1415927f) / 180f);
                 // 振動のオフセットを出す
                 this.vibrationOffset.X = GameMath.Leap(this.vibrationOffsetFrom.X, this.vibrationOffsetTo.X, m);
                 // The ease term is 1 - cos of 0 to 72 degrees, so each slot ends at about 0.69 of

@@ -320,7 +320,7 @@ namespace TormeBex
 			{
 				// Fade parameter is taken as 0..1 and scaled to a byte alpha; for example 0.5
 				// gives 127 after truncation.
-				byte alpha = (byte)((float)gameCore.taskManager.GetFadeParam() * 255.0f);
+				byte alpha = (byte)(gameCore.taskManager.GetFadeParam() * 255.0f);
 				gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Color(0, 0, 0, alpha));
 			}
 		}

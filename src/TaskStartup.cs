@@ -115,7 +115,7 @@ namespace TormeBex
             if (gameCore.taskManager.GetStatus() != TaskManagerStatus.None)
             {
                 byte alpha = (byte)(gameCore.taskManager.GetFadeParam() * 255f);
-                gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Microsoft.Xna.Framework.Graphics.Color((byte)0, (byte)0, (byte)0, alpha));
+                gameCore.drawManager.DrawFade(graphics, content, gameCore.effectColor, new Microsoft.Xna.Framework.Graphics.Color(0, 0, 0, alpha));
             }
         }
 

@@ -26,7 +26,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public byte G { get; set; }
         public byte B { get; set; }
         public byte A { get; set; }
-        public Color(byte r, byte g, byte b) : this(r, g, b, (byte)255) { }
+        public Color(byte r, byte g, byte b) : this(r, g, b, 255) { }
         public Color(byte r, byte g, byte b, byte a) : this() { R = r; G = g; B = b; A = a; }
         public Color(float r, float g, float b, float a) : this(ToByte(r), ToByte(g), ToByte(b), ToByte(a)) { }
         public Color(Vector4 v) : this(v.X, v.Y, v.Z, v.W) { }
