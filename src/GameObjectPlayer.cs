@@ -234,11 +234,11 @@ namespace TormeBex
             }
             
             // 衝撃波を実行します。
-            if ((input.GetStatePressed() & 16) != 0 || (input.GetStatePressed() & 32) != 0)
+            if ((input.GetStatePressed() & (int)InputButton.A) != 0 || (input.GetStatePressed() & (int)InputButton.B) != 0)
             {
                 gameCore.gameObjectSet.stageManager.OnEvent(gameCore, StageEvent.Charge, 0);
             }
-            else if ((input.GetStatePressed() & 64) != 0 || (input.GetStatePressed() & 128) != 0)
+            else if ((input.GetStatePressed() & (int)InputButton.X) != 0 || (input.GetStatePressed() & (int)InputButton.Y) != 0)
             {
                 gameCore.gameObjectSet.stageManager.OnEvent(gameCore, StageEvent.ChargeReset, 0);
             }

@@ -458,8 +458,8 @@ namespace TormeBex
 		}
 		private Boolean ProcessText(InputManager inputManager, AudioManager audioManager)
 		{
-			// Input value 16 skips the text reveal to its end.
-			if (inputManager.GetStateDown() == 16)
+			// A pressed alone this frame skips the text reveal to its end.
+			if (inputManager.GetStateDown() == (int)InputButton.A)
 			{
 				frameCnt = frame;
 			}
@@ -492,7 +492,7 @@ namespace TormeBex
 		}
 		private Boolean ProcessWaitkeypress(InputManager inputManager, AudioManager audioManager)
 		{
-			if (inputManager.GetStateDown() == 16)
+			if (inputManager.GetStateDown() == (int)InputButton.A)
 			{
 				TextClear();
 
