@@ -23,21 +23,11 @@ namespace TormeBex
 		{
 			// The array itself is the lock object, so Clear, Add and Remove exclude each other
 			// across threads.
-			Boolean lockTaken = false;
-			try
+			lock (listCollision)
 			{
-				System.Threading.Monitor.Enter(listCollision, ref lockTaken);
-
 				foreach (List<GameObjectBase> lstCollision in listCollision)
 				{
 					lstCollision.Clear();
-				}
-			}
-			finally
-			{
-				if (lockTaken)
-				{
-					System.Threading.Monitor.Exit(listCollision);
 				}
 			}
 		}
@@ -48,19 +38,9 @@ namespace TormeBex
 
 			region = gameObject.GetCollisionRegion();
 
-			Boolean lockTaken = false;
-			try
+			lock (listCollision)
 			{
-				System.Threading.Monitor.Enter(listCollision, ref lockTaken);
-
 				listCollision[region].Add(gameObject);
-			}
-			finally
-			{
-				if (lockTaken)
-				{
-					System.Threading.Monitor.Exit(listCollision);
-				}
 			}
 		}
 		
@@ -70,19 +50,9 @@ namespace TormeBex
 		/// </summary>
 		public void Remove(int region, GameObjectBase gameObject)
 		{
-			Boolean lockTaken = false;
-			try
+			lock (listCollision)
 			{
-				System.Threading.Monitor.Enter(listCollision, ref lockTaken);
-
 				listCollision[region].Remove(gameObject);
-			}
-			finally
-			{
-				if (lockTaken)
-				{
-					System.Threading.Monitor.Exit(listCollision);
-				}
 			}
 		}
 	}
