@@ -7,6 +7,11 @@ using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
+    public class GamerPrivilegeException : Exception
+    {
+        public GamerPrivilegeException(string message) : base(message) { }
+    }
+
     public class GamerServicesComponent : GameComponent
     {
         public GamerServicesComponent(Game game) : base(game) { }

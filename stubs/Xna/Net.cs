@@ -22,11 +22,6 @@ namespace Microsoft.Xna.Framework.Net
         public NetworkSessionJoinException(string message) : base(message) { }
     }
 
-    public class GamerPrivilegeException : Exception
-    {
-        public GamerPrivilegeException(string message) : base(message) { }
-    }
-
     /// <summary>A Begin that has completed already: its result or its exception waits for End.</summary>
     class CompletedResult : IAsyncResult
     {
