@@ -171,7 +171,7 @@ namespace TormeBex
 
                     // 方向を算出する
                     float direction;
-                    // Fixed uses the configured direction as it is; every other mode aims from
+                    // Normal uses the configured direction as it is; every other mode aims from
                     // gameObjectFrom toward gameObjectTo and adds the configured direction as an
                     // offset.
                     if (this.directionMode == AttackPatternDirectionMode.Normal)

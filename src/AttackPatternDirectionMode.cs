@@ -12,10 +12,10 @@ namespace TormeBex
     /// </summary>
     public enum AttackPatternDirectionMode
     {
+        Normal,  // 通常
         /// <summary>
         /// Target aims at a target instead of a fixed direction.
         /// </summary>
-        Normal,  // 通常
         Target  // ターゲット
     }
 

@@ -81,10 +81,10 @@ namespace TormeBex
             // 終了してなかったら
 			if (this.isExit == false)
 			{
-                ScenarioNovelReturnVal noveRetVal = ScenarioNovelReturnVal.None;
-                noveRetVal = this.scenario.Update(this.inputManager, this.audioManager);
+                ScenarioNovelReturnVal novelRetVal = ScenarioNovelReturnVal.None;
+                novelRetVal = this.scenario.Update(this.inputManager, this.audioManager);
 
-                if (noveRetVal == ScenarioNovelReturnVal.Terminate)
+                if (novelRetVal == ScenarioNovelReturnVal.Terminate)
                 {
                     // isExit stops the scenario from updating during the fade-out, since Update
                     // keeps being called until the swap.

@@ -9,10 +9,10 @@ namespace TormeBex
 {
 	public class Telop
 	{
+        private string telop;
         /// <summary>
         /// Scroll offset in pixels, going down one each frame from 0.
         /// </summary>
-        private string telop;
         private int scroll;
         const int screenWidth = 1280;
 

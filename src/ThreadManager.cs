@@ -8,11 +8,11 @@ namespace TormeBex
 	/// </summary>
 	public class ThreadManager
 	{
+		private Thread thread;
 		/// <summary>
 		/// Handshake flags shared between the caller and the worker; every read and write happens
 		/// under lock(this) so both threads see the same values.
 		/// </summary>
-		private Thread thread;
 		private bool process;
 		private bool exit;
 

@@ -63,7 +63,8 @@ namespace TormeBex
         /// <summary>
         /// メッセージ通知
         /// UIの処理中に、特定のタイミングでメッセージを受け取り処理を行うことができる
-        /// ユーザインターフェース実装クラスは、UserInterfaceBaseのMessageメソッドを Overrideして処理を実装する        /// Forwardingクラスでは、別メソッドに橋渡しして返す
+        /// ユーザインターフェース実装クラスは、UserInterfaceBaseのMessageメソッドを Overrideして処理を実装する
+        /// Forwardingクラスでは、別メソッドに橋渡しして返す
         /// </summary>
         /// <param name="message">通知するメッセージ</param>
         /// <param name="userinterface">通知を行ったUI</param>
