@@ -234,11 +234,11 @@ namespace TormeBex
             }
             
             // 衝撃波を実行します。
-            if ((input.GetStatePressed() & (int)InputButton.A) != 0 || (input.GetStatePressed() & (int)InputButton.B) != 0)
+            if (input.GetStatePressed(InputButton.A) == true || input.GetStatePressed(InputButton.B) == true)
             {
                 gameCore.gameObjectSet.stageManager.OnEvent(gameCore, StageEvent.Charge, 0);
             }
-            else if ((input.GetStatePressed() & (int)InputButton.X) != 0 || (input.GetStatePressed() & (int)InputButton.Y) != 0)
+            else if (input.GetStatePressed(InputButton.X) == true || input.GetStatePressed(InputButton.Y) == true)
             {
                 gameCore.gameObjectSet.stageManager.OnEvent(gameCore, StageEvent.ChargeReset, 0);
             }
